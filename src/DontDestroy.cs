@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps this object alive across scene loads.
+/// </summary>
+public class DontDestroy : MonoBehaviour
+{
+    void Start()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+
+    void Update()
+    {
+    }
+}
