@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -27,7 +28,7 @@ public class Controller : MonoBehaviour
         }
         if (car == null)
         {
-            foreach (Car candidate in FindObjectsOfType<Car>())
+            foreach (Car candidate in FindObjectsOfType<Car>().OrderByDescending(_car => _car.transform.position.z))
             {
                 // Only cars that have never parked and were not already launched can be picked.
                 if (candidate.isParked || candidate.hasParked || candidate.launched)

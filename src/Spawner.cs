@@ -35,9 +35,8 @@ public class Spawner : MonoBehaviour
         // Resetting the timer first paces spawns from this moment, not from a fixed schedule.
         _timer = Time.time;
         GameObject prefab = carsToSpawn[Random.Range(0, carsToSpawn.Count)];
-        // The float Range excludes 6, and truncation gives lanes -5 through 5. For example, -4.3
-        // becomes -4.
-        Vector3 spawnPosition = new Vector3((int)Random.Range(-5f, 6f), 0f, -9f);
+        // The int Range excludes 6, so each lane from -5 through 5 is equally likely.
+        Vector3 spawnPosition = new Vector3(Random.Range(-5, 6), 0f, -9f);
         GameObject carObject = Instantiate(prefab, spawnPosition, Quaternion.identity);
         Car car = carObject.GetComponent<Car>();
         GameObject timer = Instantiate(timerGameObject, carObject.transform);

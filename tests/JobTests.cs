@@ -16,7 +16,7 @@ public class JobTests
     /// </summary>
     private static (string, string[]) Run(string _config, params string[] _commands)
     {
-        ProcessStartInfo start = new ProcessStartInfo("dotnet", typeof(Program).Assembly.Location + " 1") { RedirectStandardInput = true, RedirectStandardOutput = true };
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", typeof(Program).Assembly.Location + " 11") { RedirectStandardInput = true, RedirectStandardOutput = true };
         start.Environment["XDG_CONFIG_HOME"] = _config;
         using Process host = Process.Start(start);
         host.StandardInput.Write(string.Join("\n", _commands) + "\n");
@@ -34,7 +34,7 @@ public class JobTests
         Assert.Contains("state Menu\n  [Menu] HIGHSCORE: $0\n", screens[0]);
         Assert.Contains("sound: menu", output);
         Assert.Contains("state Playing\n  [HUD] $0\n  beam none", screens[1]);
-        Assert.Contains("car x -3.00 z -7.98 timer 10 steered", screens[2]);
+        Assert.Contains("car x -5.00 z -7.98 timer 10 steered", screens[2]);
         Assert.Contains("sound: move", output);
         Assert.Contains("car x -5.00", screens[14]);
         Assert.Contains("car x 5.00", screens[26]);
@@ -51,7 +51,7 @@ public class JobTests
             new[] { "play", "wait 16" }.Concat(Lefts).Append("wait 15").Concat(Lefts).Concat(new[] { "up", "wait 10", "menu", "play", "quit", "menu" }).ToArray());
         Assert.Matches("state GameOver\n  \\[GameOver\\] SCORE: \\$8\n  \\[GameOver\\] HIGHSCORE: \\$8\n(.*\n)*  explosion at", screens[27]);
         Assert.Contains("[Menu] HIGHSCORE: $8", screens[28]);
-        Assert.Contains("state Playing\n  [HUD] $0\n  car x 5.00 z -9.00 timer  steered\n  beam none", screens.Last());
+        Assert.Contains("state Playing\n  [HUD] $0\n  car x 5.00 z -9.00 timer  steered double\n  beam none", screens.Last());
         Assert.Equal(30, screens.Length);
         Assert.Contains("[Menu] HIGHSCORE: $8", Run(config).Item2[0]);
     }
