@@ -27,7 +27,7 @@ public class Car : MonoBehaviour
     /// <summary>
     /// Any trigger contact while playing ends the round, whatever the other collider is.
     /// </summary>
-    void OnTriggerEnter(Collider _c)
+    void OnTriggerEnter(Collider _other)
     {
         if(GameManager.Instance.gameState != GameManager.GameState.Playing)
         {
